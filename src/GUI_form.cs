@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
+using System.IO;
 using System.Windows.Forms;
 
 namespace ViziProbe
@@ -91,6 +93,11 @@ namespace ViziProbe
         public static int maxLoadedRow;
 
         /// <summary>
+        /// subjects of the loaded subjects file
+        /// </summary>
+        List<subject> subjects;
+
+        /// <summary>
         /// subject shown
         /// </summary>
         public subject apac;
@@ -145,10 +152,213 @@ namespace ViziProbe
         }
 
         /// <summary>
+        /// fields of a line split by spaces or tabs; none for a blank line
+        /// </summary>
+        private static string[] split(string line)
+        {
+            return line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        /// <summary>
+        /// number with '.' as decimal point, from line ind of a file
+        /// </summary>
+        private static float number(string field, int ind)
+        {
+            float val;
+            if (!float.TryParse(field, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
+                throw new FormatException("Line " + (ind + 1) + ": '" + field + "' is not a number.");
+            return val;
+        }
+
+        /// <summary>
+        /// contact index from line ind of a file
+        /// </summary>
+        private static int index(string field, int ind)
+        {
+            int val;
+            if (!int.TryParse(field, NumberStyles.None, CultureInfo.InvariantCulture, out val))
+                throw new FormatException("Line " + (ind + 1) + ": '" + field + "' is not a contact index.");
+            return val;
+        }
+
+        /// <summary>
+        /// read a subjects file, one contact a line: subject ID, contact name, X, Y, Z
+        /// </summary>
+        public static List<subject> readSubjects(string fileName)
+        {
+            List<subject> result = new List<subject>();
+            string[] lines = File.ReadAllLines(fileName);
+            for (int ind = 0; ind < lines.Length; ind++)
+            {
+                string[] f = split(lines[ind]);
+                if (f.Length == 0) continue;
+                if (f.Length != 5)
+                    throw new FormatException("Line " + (ind + 1) + ": expected subject ID, contact name, X, Y and Z.");
+                subject pac = result.Find(p => p.subjectID == f[0]);
+                if (pac == null)
+                {
+                    pac = new subject { subjectID = f[0] };
+                    result.Add(pac);
+                }
+                pac.elektrody.Add(new electrode { contact = f[1], X = number(f[2], ind), Y = number(f[3], ind), Z = number(f[4], ind) });
+            }
+            if (result.Count == 0)
+                throw new FormatException("The file holds no contacts.");
+            // A contact is the last of its probe when the next one belongs to another probe.
+            foreach (subject pac in result)
+                for (int ind = 0; ind < pac.elektrody.Count; ind++)
+                    pac.elektrody[ind].isLastInRow = ind == pac.elektrody.Count - 1
+                        || getElectrodeFromContactName(pac.elektrody[ind + 1].contact) != getElectrodeFromContactName(pac.elektrody[ind].contact);
+            return result;
+        }
+
+        /// <summary>
+        /// read an activity file: the seconds that it covers, then x, y and the samples of each
+        /// contact pair; sized [contacts, 1, samples] when every y is 0, else [contacts, contacts,
+        /// samples]
+        /// </summary>
+        public static float[,,] readActivity(string fileName, int contacts, out double seconds, out int maxRow)
+        {
+            string[] lines = File.ReadAllLines(fileName);
+            List<int[]> pairs = new List<int[]>();
+            List<float[]> samples = new List<float[]>();
+            bool secondsRead = false;
+            seconds = 0;
+            maxRow = 0;
+            for (int ind = 0; ind < lines.Length; ind++)
+            {
+                string[] f = split(lines[ind]);
+                if (f.Length == 0) continue;
+                if (!secondsRead)
+                {
+                    if (f.Length != 1)
+                        throw new FormatException("Line " + (ind + 1) + ": expected the seconds that the recording covers.");
+                    seconds = number(f[0], ind);
+                    secondsRead = true;
+                    continue;
+                }
+                if (f.Length < 3)
+                    throw new FormatException("Line " + (ind + 1) + ": expected x, y and the samples.");
+                if (samples.Count > 0 && f.Length - 2 != samples[0].Length)
+                    throw new FormatException("Line " + (ind + 1) + ": " + (f.Length - 2) + " samples where the first line has " + samples[0].Length + ".");
+                int x = index(f[0], ind), y = index(f[1], ind);
+                if (y > x)
+                    throw new FormatException("Line " + (ind + 1) + ": y is greater than x.");
+                float[] vals = new float[f.Length - 2];
+                for (int i = 0; i < vals.Length; i++)
+                    vals[i] = number(f[i + 2], ind);
+                pairs.Add(new int[] { x, y });
+                samples.Add(vals);
+                if (x + 1 > contacts) contacts = x + 1;
+                if (y + 1 > maxRow) maxRow = y + 1;
+            }
+            if (samples.Count == 0)
+                throw new FormatException("The file holds no activity.");
+            float[,,] act = new float[contacts, maxRow == 1 ? 1 : contacts, samples[0].Length];
+            for (int k = 0; k < pairs.Count; k++)
+                for (int i = 0; i < samples[k].Length; i++)
+                    act[pairs[k][0], pairs[k][1], i] = samples[k][i];
+            return act;
+        }
+
+        /// <summary>
+        /// open a subjects file and show its first subject
+        /// </summary>
+        public void openSubjects(string fileName)
+        {
+            List<subject> read;
+            try
+            {
+                read = readSubjects(fileName);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "Cannot open " + fileName + ":\r\n" + ex.Message, "Open subjects");
+                return;
+            }
+            subjects = read;
+            subjectFilename = Path.GetFileName(fileName);
+            cbSubject.Items.Clear();
+            foreach (subject pac in subjects)
+                cbSubject.Items.Add(pac.subjectID);
+            cbSubject.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// open an activity file for the subject shown and show the whole recording
+        /// </summary>
+        public void openActivity(string fileName)
+        {
+            float[,,] act;
+            double seconds;
+            int maxRow;
+            try
+            {
+                if (apac == null)
+                    throw new InvalidOperationException("Open a subjects file first.");
+                act = readActivity(fileName, apac.elektrody.Count, out seconds, out maxRow);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "Cannot open " + fileName + ":\r\n" + ex.Message, "Open activity");
+                return;
+            }
+            apac.activity = act;
+            apac.activityFilename = Path.GetFileName(fileName);
+            ts.timeLength = seconds;
+            maxLoadedRow = maxRow;
+            nudLeft.Maximum = nudRight.Maximum = act.GetLength(2) - 1;
+            nudLeft.Value = 0;
+            nudRight.Value = nudRight.Maximum;
+            controls_Changed(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// File, Open subjects or Open activity
+        /// </summary>
+        private void miOpen_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog ofd = new OpenFileDialog())
+                if (ofd.ShowDialog(this) == DialogResult.OK)
+                {
+                    if (sender == miOpenSubjects)
+                        openSubjects(ofd.FileName);
+                    else
+                        openActivity(ofd.FileName);
+                }
+        }
+
+        /// <summary>
+        /// show the chosen subject
+        /// </summary>
+        private void cbSubject_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (cbSubject.SelectedIndex < 0) return;
+            apac = subjects[cbSubject.SelectedIndex];
+            lb.Items.Clear();
+            foreach (electrode el in apac.elektrody)
+                lb.Items.Add(el.contact);
+            graph.setPacient(apac);
+        }
+
+        /// <summary>
+        /// highlight the chosen contact
+        /// </summary>
+        private void lb_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (lb.SelectedIndex >= 0)
+                graph.setEl(apac.elektrody[lb.SelectedIndex]);
+        }
+
+        /// <summary>
         /// any control that the graph reads was changed: hand the values on and redraw
         /// </summary>
         private void controls_Changed(object sender, EventArgs e)
         {
+            graph.aktLeft = (int)nudLeft.Value;
+            graph.aktRight = (int)nudRight.Value;
+            graph.mode = cbMode.SelectedIndex;
+            graph.showAsBipolar = chbBipolar.Checked;
             graph.Refresh();
         }
 
@@ -179,15 +389,31 @@ namespace ViziProbe
         private void InitializeComponent()
         {
             this.graph = new ViziProbe.brainGraph();
+            this.menu = new System.Windows.Forms.MenuStrip();
+            this.miFile = new System.Windows.Forms.ToolStripMenuItem();
+            this.miOpenSubjects = new System.Windows.Forms.ToolStripMenuItem();
+            this.miOpenActivity = new System.Windows.Forms.ToolStripMenuItem();
             this.pnlControls = new System.Windows.Forms.FlowLayoutPanel();
+            this.lblSubject = new System.Windows.Forms.Label();
+            this.cbSubject = new System.Windows.Forms.ComboBox();
             this.lb = new System.Windows.Forms.ListBox();
+            this.lblLeft = new System.Windows.Forms.Label();
+            this.nudLeft = new System.Windows.Forms.NumericUpDown();
+            this.lblRight = new System.Windows.Forms.Label();
+            this.nudRight = new System.Windows.Forms.NumericUpDown();
+            this.lblMode = new System.Windows.Forms.Label();
+            this.cbMode = new System.Windows.Forms.ComboBox();
+            this.chbBipolar = new System.Windows.Forms.CheckBox();
             this.chbTA = new System.Windows.Forms.CheckBox();
             this.chbLegend = new System.Windows.Forms.CheckBox();
             this.chbLALF = new System.Windows.Forms.CheckBox();
             this.chbDN = new System.Windows.Forms.CheckBox();
             this.lblLT = new System.Windows.Forms.Label();
             this.tbLT = new System.Windows.Forms.TextBox();
+            this.menu.SuspendLayout();
             this.pnlControls.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.nudLeft)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudRight)).BeginInit();
             this.SuspendLayout();
             // 
             // graph
@@ -195,10 +421,45 @@ namespace ViziProbe
             this.graph.Dock = System.Windows.Forms.DockStyle.Fill;
             this.graph.Name = "graph";
             // 
+            // menu
+            // 
+            this.menu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.miFile});
+            this.menu.Name = "menu";
+            // 
+            // miFile
+            // 
+            this.miFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.miOpenSubjects,
+            this.miOpenActivity});
+            this.miFile.Name = "miFile";
+            this.miFile.Text = "&File";
+            // 
+            // miOpenSubjects
+            // 
+            this.miOpenSubjects.Name = "miOpenSubjects";
+            this.miOpenSubjects.Text = "Open &subjects...";
+            this.miOpenSubjects.Click += new System.EventHandler(this.miOpen_Click);
+            // 
+            // miOpenActivity
+            // 
+            this.miOpenActivity.Name = "miOpenActivity";
+            this.miOpenActivity.Text = "Open &activity...";
+            this.miOpenActivity.Click += new System.EventHandler(this.miOpen_Click);
+            // 
             // pnlControls
             // 
             this.pnlControls.AutoScroll = true;
+            this.pnlControls.Controls.Add(this.lblSubject);
+            this.pnlControls.Controls.Add(this.cbSubject);
             this.pnlControls.Controls.Add(this.lb);
+            this.pnlControls.Controls.Add(this.lblLeft);
+            this.pnlControls.Controls.Add(this.nudLeft);
+            this.pnlControls.Controls.Add(this.lblRight);
+            this.pnlControls.Controls.Add(this.nudRight);
+            this.pnlControls.Controls.Add(this.lblMode);
+            this.pnlControls.Controls.Add(this.cbMode);
+            this.pnlControls.Controls.Add(this.chbBipolar);
             this.pnlControls.Controls.Add(this.chbTA);
             this.pnlControls.Controls.Add(this.chbLegend);
             this.pnlControls.Controls.Add(this.chbLALF);
@@ -211,10 +472,75 @@ namespace ViziProbe
             this.pnlControls.Size = new System.Drawing.Size(190, 650);
             this.pnlControls.WrapContents = false;
             // 
+            // lblSubject
+            // 
+            this.lblSubject.AutoSize = true;
+            this.lblSubject.Name = "lblSubject";
+            this.lblSubject.Text = "Subject";
+            // 
+            // cbSubject
+            // 
+            this.cbSubject.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbSubject.Name = "cbSubject";
+            this.cbSubject.Size = new System.Drawing.Size(160, 21);
+            this.cbSubject.SelectedIndexChanged += new System.EventHandler(this.cbSubject_SelectedIndexChanged);
+            // 
             // lb
             // 
             this.lb.Name = "lb";
             this.lb.Size = new System.Drawing.Size(160, 160);
+            this.lb.SelectedIndexChanged += new System.EventHandler(this.lb_SelectedIndexChanged);
+            // 
+            // lblLeft
+            // 
+            this.lblLeft.AutoSize = true;
+            this.lblLeft.Name = "lblLeft";
+            this.lblLeft.Text = "First sample";
+            // 
+            // nudLeft
+            // 
+            this.nudLeft.Maximum = new decimal(new int[] { 0, 0, 0, 0 });
+            this.nudLeft.Name = "nudLeft";
+            this.nudLeft.Size = new System.Drawing.Size(160, 20);
+            this.nudLeft.ValueChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblRight
+            // 
+            this.lblRight.AutoSize = true;
+            this.lblRight.Name = "lblRight";
+            this.lblRight.Text = "Last sample";
+            // 
+            // nudRight
+            // 
+            this.nudRight.Maximum = new decimal(new int[] { 0, 0, 0, 0 });
+            this.nudRight.Name = "nudRight";
+            this.nudRight.Size = new System.Drawing.Size(160, 20);
+            this.nudRight.ValueChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblMode
+            // 
+            this.lblMode.AutoSize = true;
+            this.lblMode.Name = "lblMode";
+            this.lblMode.Text = "Mode";
+            // 
+            // cbMode
+            // 
+            this.cbMode.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbMode.Items.AddRange(new object[] {
+            "sum",
+            "negative",
+            "positive"});
+            this.cbMode.Name = "cbMode";
+            this.cbMode.SelectedIndex = 0;
+            this.cbMode.Size = new System.Drawing.Size(160, 21);
+            this.cbMode.SelectedIndexChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbBipolar
+            // 
+            this.chbBipolar.AutoSize = true;
+            this.chbBipolar.Name = "chbBipolar";
+            this.chbBipolar.Text = "Show as bipolar";
+            this.chbBipolar.CheckedChanged += new System.EventHandler(this.controls_Changed);
             // 
             // chbTA
             // 
@@ -265,10 +591,16 @@ namespace ViziProbe
             this.ClientSize = new System.Drawing.Size(860, 650);
             this.Controls.Add(this.graph);
             this.Controls.Add(this.pnlControls);
+            this.Controls.Add(this.menu);
+            this.MainMenuStrip = this.menu;
             this.Name = "GUI_form";
             this.Text = "ViziProbe";
+            this.menu.ResumeLayout(false);
+            this.menu.PerformLayout();
             this.pnlControls.ResumeLayout(false);
             this.pnlControls.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.nudLeft)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudRight)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -280,9 +612,39 @@ namespace ViziProbe
         public brainGraph graph;
 
         /// <summary>
+        /// main menu
+        /// </summary>
+        private MenuStrip menu;
+
+        /// <summary>
+        /// File menu and its items
+        /// </summary>
+        private ToolStripMenuItem miFile, miOpenSubjects, miOpenActivity;
+
+        /// <summary>
         /// panel of the controls
         /// </summary>
         private FlowLayoutPanel pnlControls;
+
+        /// <summary>
+        /// labels of the subject choice, the segment bounds and the mode
+        /// </summary>
+        private Label lblSubject, lblLeft, lblRight, lblMode;
+
+        /// <summary>
+        /// subject choice, activation mode: sum, negative, positive
+        /// </summary>
+        private ComboBox cbSubject, cbMode;
+
+        /// <summary>
+        /// first and last sample of the time segment
+        /// </summary>
+        private NumericUpDown nudLeft, nudRight;
+
+        /// <summary>
+        /// show as bipolar
+        /// </summary>
+        private CheckBox chbBipolar;
 
         /// <summary>
         /// contacts of apac, in elektrody order

@@ -377,8 +377,8 @@ namespace ViziProbe
                             for (float x = 0; x < pac.activity.GetLength(0); x++)
                             {
                                 // Only the lower triangle (y <= x, diagonal included) is read,
-                                // matching the drawn matrix.
-                                for (float y = 0; y <= x; y++)
+                                // matching the drawn matrix; single-row activity has row 0 only.
+                                for (float y = 0; y <= x && y < pac.activity.GetLength(1); y++)
                                 {
                                     if (pac.hasElectrode((int)x) && pac.hasElectrode((int)y))
                                     {

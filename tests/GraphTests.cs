@@ -1,4 +1,8 @@
+using System;
 using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,11 +14,58 @@ namespace ViziProbe.Tests
         /// <summary>
         /// what the graph shows, drawn through its own paint handler
         /// </summary>
-        static Bitmap picture(GUI_form form)
+        internal static Bitmap picture(GUI_form form)
         {
             Bitmap bmp = new Bitmap(form.graph.Width, form.graph.Height);
             form.graph.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
             return bmp;
+        }
+
+        /// <summary>
+        /// a file of the example data
+        /// </summary>
+        internal static string data(string name)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "data", name);
+        }
+
+        /// <summary>
+        /// count of the pixels inside panel D (bottom right) that are neither grey nor black nor
+        /// white: the coloured cells
+        /// </summary>
+        internal static int colouredInD(Bitmap bmp, int rectW)
+        {
+            int n = 0;
+            for (int x = 20 + rectW; x < 20 + 2 * rectW; x++)
+                for (int y = 20 + rectW; y < 20 + 2 * rectW; y++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.R != c.G || c.G != c.B) n++;
+                }
+            return n;
+        }
+
+        /// <summary>
+        /// count of the pixels that differ between two pictures
+        /// </summary>
+        internal static int changed(Bitmap a, Bitmap b)
+        {
+            int n = 0;
+            for (int x = 0; x < a.Width; x++)
+                for (int y = 0; y < a.Height; y++)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y)) n++;
+            return n;
+        }
+
+        /// <summary>
+        /// the form with the example subjects open, as File, Open subjects does it
+        /// </summary>
+        internal static GUI_form openForm()
+        {
+            GUI_form form = new GUI_form();
+            form.Show();
+            form.openSubjects(data("subjects.txt"));
+            return form;
         }
 
         [Fact]
@@ -31,6 +82,112 @@ namespace ViziProbe.Tests
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(10 + rectW / 4, 10 + rectW / 4).ToArgb());
                 Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(10 + rectW + 5, 20).ToArgb());
             }
+        }
+    }
+
+    public class LoadingTests
+    {
+        [Fact]
+        public void OpenSubjectsDrawsTheFirstSubjectsProbes()
+        {
+            using (GUI_form form = new GUI_form())
+            {
+                form.Show();
+                Bitmap before = GraphTests.picture(form);
+                form.openSubjects(GraphTests.data("subjects.txt"));
+                Assert.Equal("S01", form.apac.subjectID);
+                Assert.Equal(10, form.lb.Items.Count);
+                Assert.Equal("B'1", form.lb.Items[4]);
+                Assert.Equal(new[] { false, false, false, true, false, false, true, false, false, true },
+                    form.apac.elektrody.ConvertAll(el => el.isLastInRow).ToArray());
+                Assert.True(GraphTests.changed(before, GraphTests.picture(form)) > 50);
+            }
+        }
+
+        [Fact]
+        public void MatrixActivityColoursTheMatrixAndFollowsSegmentAndMode()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_matrix.txt"));
+                Assert.Equal(8, GUI_form.maxLoadedRow);
+                Assert.Equal(new[] { 10, 10, 12 }, new[] { form.apac.activity.GetLength(0), form.apac.activity.GetLength(1), form.apac.activity.GetLength(2) });
+                Assert.Equal(6, form.ts.timeLength);
+                Assert.Equal(0, form.graph.aktLeft);
+                Assert.Equal(11, form.graph.aktRight);
+                int rectW = form.graph.Height / 2 - 20;
+                Bitmap whole = GraphTests.picture(form);
+                Assert.True(GraphTests.colouredInD(whole, rectW) > 100);
+                Assert.Contains("<0.5:6.0> secs", form.graph.subjDesc);
+
+                NumericUpDown nudRight = (NumericUpDown)form.Controls.Find("nudRight", true)[0];
+                nudRight.Value = 2;
+                Assert.Equal(2, form.graph.aktRight);
+                Bitmap segment = GraphTests.picture(form);
+                ComboBox cbMode = (ComboBox)form.Controls.Find("cbMode", true)[0];
+                cbMode.SelectedIndex = 1;
+                Assert.Equal(1, form.graph.mode);
+                Bitmap negative = GraphTests.picture(form);
+                Assert.True(GraphTests.changed(whole, segment) > 50);
+                Assert.True(GraphTests.changed(segment, negative) > 50);
+            }
+        }
+
+        [Fact]
+        public void SingleRowActivityColoursOneRow()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_row.txt"));
+                Assert.Equal(1, GUI_form.maxLoadedRow);
+                Assert.Equal(1, form.apac.activity.GetLength(1));
+                Assert.True(GraphTests.colouredInD(GraphTests.picture(form), form.graph.Height / 2 - 20) > 100);
+                Assert.NotEqual(0f, form.graph.maxAct);
+            }
+        }
+
+        [Fact]
+        public void ListAndClickSelectTheSameContact()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.lb.SelectedIndex = 5;
+                // The highlighted contact's marker, found in the picture, is where a click selects
+                // it back.
+                Bitmap bmp = GraphTests.picture(form);
+                int sx = 0, sy = 0, n = 0;
+                for (int x = 0; x < bmp.Width / 2; x++)
+                    for (int y = 0; y < bmp.Height / 2; y++)
+                        if (bmp.GetPixel(x, y).ToArgb() == Color.YellowGreen.ToArgb()) { sx += x; sy += y; n++; }
+                Assert.True(n > 0);
+                form.lb.SelectedIndex = 0;
+                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(form.graph, new object[] { new MouseEventArgs(MouseButtons.Left, 1, sx / n, sy / n, 0) });
+                Assert.Equal(5, form.lb.SelectedIndex);
+            }
+        }
+
+        [Theory]
+        [InlineData("subjects", "S01 A1 1 2\n", "Line 1")]
+        [InlineData("subjects", "S01 A1 1 2 3\nS01 A2 1 x 3\n", "Line 2")]
+        [InlineData("subjects", "\n\n", "no contacts")]
+        [InlineData("activity", "6\n1 0 1 2\n\n2 1 1 2 3\n", "Line 4")]
+        [InlineData("activity", "6\n0 1 1 2\n", "y is greater")]
+        [InlineData("activity", "6 1\n0 0 1\n", "Line 1")]
+        [InlineData("activity", "6\n-1 0 1\n", "Line 2")]
+        [InlineData("activity", "6\n", "no activity")]
+        public void MalformedFilesAreRefusedWithTheReason(string kind, string text, string reason)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, text);
+            double seconds;
+            int maxRow;
+            Exception ex = kind == "subjects"
+                ? Record.Exception(() => GUI_form.readSubjects(file))
+                : Record.Exception(() => GUI_form.readActivity(file, 2, out seconds, out maxRow));
+            File.Delete(file);
+            Assert.IsType<FormatException>(ex);
+            Assert.Contains(reason, ex.Message);
         }
     }
 
