@@ -329,6 +329,24 @@ namespace ViziProbe
         }
 
         /// <summary>
+        /// File, Copy picture
+        /// </summary>
+        private void miCopy_Click(object sender, EventArgs e)
+        {
+            graph.copyContentToClipBoard();
+        }
+
+        /// <summary>
+        /// File, Save picture
+        /// </summary>
+        private void miSave_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog sfd = new SaveFileDialog { Filter = "PNG image (*.png)|*.png", DefaultExt = "png" })
+                if (sfd.ShowDialog(this) == DialogResult.OK)
+                    graph.saveContentToPNG(sfd.FileName);
+        }
+
+        /// <summary>
         /// show the chosen subject
         /// </summary>
         private void cbSubject_SelectedIndexChanged(object sender, EventArgs e)
@@ -359,6 +377,19 @@ namespace ViziProbe
             graph.aktRight = (int)nudRight.Value;
             graph.mode = cbMode.SelectedIndex;
             graph.showAsBipolar = chbBipolar.Checked;
+            graph.showBrain = chbBrain.Checked;
+            graph.showProbes = chbProbes.Checked;
+            graph.showContacts = chbContacts.Checked;
+            graph.showGrid = chbGrid.Checked;
+            graph.showAct = chbAct.Checked;
+            graph.showAlphaProbes = chbAlphaProbes.Checked;
+            graph.brainOpacity = (float)nudOpacity.Value;
+            graph.legendNumberFormat = tbLNF.Text;
+            graph.equalizeColors = chbEqualize.Checked;
+            minColorVal = (float)nudMin.Value;
+            maxColorVal = (float)nudMax.Value;
+            // The brain and its opacity are drawn into the background.
+            graph.generateBackground();
             graph.Refresh();
         }
 
@@ -393,6 +424,8 @@ namespace ViziProbe
             this.miFile = new System.Windows.Forms.ToolStripMenuItem();
             this.miOpenSubjects = new System.Windows.Forms.ToolStripMenuItem();
             this.miOpenActivity = new System.Windows.Forms.ToolStripMenuItem();
+            this.miCopy = new System.Windows.Forms.ToolStripMenuItem();
+            this.miSave = new System.Windows.Forms.ToolStripMenuItem();
             this.pnlControls = new System.Windows.Forms.FlowLayoutPanel();
             this.lblSubject = new System.Windows.Forms.Label();
             this.cbSubject = new System.Windows.Forms.ComboBox();
@@ -410,10 +443,28 @@ namespace ViziProbe
             this.chbDN = new System.Windows.Forms.CheckBox();
             this.lblLT = new System.Windows.Forms.Label();
             this.tbLT = new System.Windows.Forms.TextBox();
+            this.chbBrain = new System.Windows.Forms.CheckBox();
+            this.chbProbes = new System.Windows.Forms.CheckBox();
+            this.chbContacts = new System.Windows.Forms.CheckBox();
+            this.chbGrid = new System.Windows.Forms.CheckBox();
+            this.chbAct = new System.Windows.Forms.CheckBox();
+            this.chbAlphaProbes = new System.Windows.Forms.CheckBox();
+            this.lblOpacity = new System.Windows.Forms.Label();
+            this.nudOpacity = new System.Windows.Forms.NumericUpDown();
+            this.lblLNF = new System.Windows.Forms.Label();
+            this.tbLNF = new System.Windows.Forms.TextBox();
+            this.chbEqualize = new System.Windows.Forms.CheckBox();
+            this.lblMin = new System.Windows.Forms.Label();
+            this.nudMin = new System.Windows.Forms.NumericUpDown();
+            this.lblMax = new System.Windows.Forms.Label();
+            this.nudMax = new System.Windows.Forms.NumericUpDown();
             this.menu.SuspendLayout();
             this.pnlControls.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudLeft)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudRight)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudOpacity)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudMin)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudMax)).BeginInit();
             this.SuspendLayout();
             // 
             // graph
@@ -431,7 +482,9 @@ namespace ViziProbe
             // 
             this.miFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.miOpenSubjects,
-            this.miOpenActivity});
+            this.miOpenActivity,
+            this.miCopy,
+            this.miSave});
             this.miFile.Name = "miFile";
             this.miFile.Text = "&File";
             // 
@@ -446,6 +499,18 @@ namespace ViziProbe
             this.miOpenActivity.Name = "miOpenActivity";
             this.miOpenActivity.Text = "Open &activity...";
             this.miOpenActivity.Click += new System.EventHandler(this.miOpen_Click);
+            // 
+            // miCopy
+            // 
+            this.miCopy.Name = "miCopy";
+            this.miCopy.Text = "&Copy picture";
+            this.miCopy.Click += new System.EventHandler(this.miCopy_Click);
+            // 
+            // miSave
+            // 
+            this.miSave.Name = "miSave";
+            this.miSave.Text = "Sa&ve picture...";
+            this.miSave.Click += new System.EventHandler(this.miSave_Click);
             // 
             // pnlControls
             // 
@@ -466,6 +531,21 @@ namespace ViziProbe
             this.pnlControls.Controls.Add(this.chbDN);
             this.pnlControls.Controls.Add(this.lblLT);
             this.pnlControls.Controls.Add(this.tbLT);
+            this.pnlControls.Controls.Add(this.chbBrain);
+            this.pnlControls.Controls.Add(this.chbProbes);
+            this.pnlControls.Controls.Add(this.chbContacts);
+            this.pnlControls.Controls.Add(this.chbGrid);
+            this.pnlControls.Controls.Add(this.chbAct);
+            this.pnlControls.Controls.Add(this.chbAlphaProbes);
+            this.pnlControls.Controls.Add(this.lblOpacity);
+            this.pnlControls.Controls.Add(this.nudOpacity);
+            this.pnlControls.Controls.Add(this.lblLNF);
+            this.pnlControls.Controls.Add(this.tbLNF);
+            this.pnlControls.Controls.Add(this.chbEqualize);
+            this.pnlControls.Controls.Add(this.lblMin);
+            this.pnlControls.Controls.Add(this.nudMin);
+            this.pnlControls.Controls.Add(this.lblMax);
+            this.pnlControls.Controls.Add(this.nudMax);
             this.pnlControls.Dock = System.Windows.Forms.DockStyle.Left;
             this.pnlControls.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
             this.pnlControls.Name = "pnlControls";
@@ -488,7 +568,7 @@ namespace ViziProbe
             // lb
             // 
             this.lb.Name = "lb";
-            this.lb.Size = new System.Drawing.Size(160, 160);
+            this.lb.Size = new System.Drawing.Size(160, 120);
             this.lb.SelectedIndexChanged += new System.EventHandler(this.lb_SelectedIndexChanged);
             // 
             // lblLeft
@@ -584,6 +664,122 @@ namespace ViziProbe
             this.tbLT.Size = new System.Drawing.Size(160, 20);
             this.tbLT.TextChanged += new System.EventHandler(this.controls_Changed);
             // 
+            // chbBrain
+            // 
+            this.chbBrain.AutoSize = true;
+            this.chbBrain.Checked = true;
+            this.chbBrain.Name = "chbBrain";
+            this.chbBrain.Text = "Show brain";
+            this.chbBrain.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbProbes
+            // 
+            this.chbProbes.AutoSize = true;
+            this.chbProbes.Checked = true;
+            this.chbProbes.Name = "chbProbes";
+            this.chbProbes.Text = "Show probes";
+            this.chbProbes.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbContacts
+            // 
+            this.chbContacts.AutoSize = true;
+            this.chbContacts.Checked = true;
+            this.chbContacts.Name = "chbContacts";
+            this.chbContacts.Text = "Show contacts";
+            this.chbContacts.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbGrid
+            // 
+            this.chbGrid.AutoSize = true;
+            this.chbGrid.Checked = true;
+            this.chbGrid.Name = "chbGrid";
+            this.chbGrid.Text = "Show grid";
+            this.chbGrid.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbAct
+            // 
+            this.chbAct.AutoSize = true;
+            this.chbAct.Checked = true;
+            this.chbAct.Name = "chbAct";
+            this.chbAct.Text = "Show activity";
+            this.chbAct.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbAlphaProbes
+            // 
+            this.chbAlphaProbes.AutoSize = true;
+            this.chbAlphaProbes.Checked = true;
+            this.chbAlphaProbes.Name = "chbAlphaProbes";
+            this.chbAlphaProbes.Text = "Probes fade with depth";
+            this.chbAlphaProbes.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblOpacity
+            // 
+            this.lblOpacity.AutoSize = true;
+            this.lblOpacity.Name = "lblOpacity";
+            this.lblOpacity.Text = "Brain opacity";
+            // 
+            // nudOpacity
+            // 
+            this.nudOpacity.DecimalPlaces = 2;
+            this.nudOpacity.Increment = new decimal(new int[] { 5, 0, 0, 131072 });
+            this.nudOpacity.Maximum = new decimal(new int[] { 1, 0, 0, 0 });
+            this.nudOpacity.Value = new decimal(new int[] { 35, 0, 0, 131072 });
+            this.nudOpacity.Name = "nudOpacity";
+            this.nudOpacity.Size = new System.Drawing.Size(160, 20);
+            this.nudOpacity.ValueChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblLNF
+            // 
+            this.lblLNF.AutoSize = true;
+            this.lblLNF.Name = "lblLNF";
+            this.lblLNF.Text = "Legend number format";
+            // 
+            // tbLNF
+            // 
+            this.tbLNF.Name = "tbLNF";
+            this.tbLNF.Size = new System.Drawing.Size(160, 20);
+            this.tbLNF.Text = "0.0";
+            this.tbLNF.TextChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // chbEqualize
+            // 
+            this.chbEqualize.AutoSize = true;
+            this.chbEqualize.Checked = true;
+            this.chbEqualize.Name = "chbEqualize";
+            this.chbEqualize.Text = "Equalize colours";
+            this.chbEqualize.CheckedChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblMin
+            // 
+            this.lblMin.AutoSize = true;
+            this.lblMin.Name = "lblMin";
+            this.lblMin.Text = "Colour minimum";
+            // 
+            // nudMin
+            // 
+            this.nudMin.DecimalPlaces = 2;
+            this.nudMin.Maximum = new decimal(new int[] { 1000000, 0, 0, 0 });
+            this.nudMin.Minimum = new decimal(new int[] { 1000000, 0, 0, -2147483648 });
+            this.nudMin.Name = "nudMin";
+            this.nudMin.Size = new System.Drawing.Size(160, 20);
+            this.nudMin.ValueChanged += new System.EventHandler(this.controls_Changed);
+            // 
+            // lblMax
+            // 
+            this.lblMax.AutoSize = true;
+            this.lblMax.Name = "lblMax";
+            this.lblMax.Text = "Colour maximum";
+            // 
+            // nudMax
+            // 
+            this.nudMax.DecimalPlaces = 2;
+            this.nudMax.Maximum = new decimal(new int[] { 1000000, 0, 0, 0 });
+            this.nudMax.Minimum = new decimal(new int[] { 1000000, 0, 0, -2147483648 });
+            this.nudMax.Value = new decimal(new int[] { 1, 0, 0, 0 });
+            this.nudMax.Name = "nudMax";
+            this.nudMax.Size = new System.Drawing.Size(160, 20);
+            this.nudMax.ValueChanged += new System.EventHandler(this.controls_Changed);
+            // 
             // GUI_form
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
@@ -601,6 +797,9 @@ namespace ViziProbe
             this.pnlControls.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(this.nudLeft)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.nudRight)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudOpacity)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudMin)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.nudMax)).EndInit();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -619,7 +818,7 @@ namespace ViziProbe
         /// <summary>
         /// File menu and its items
         /// </summary>
-        private ToolStripMenuItem miFile, miOpenSubjects, miOpenActivity;
+        private ToolStripMenuItem miFile, miOpenSubjects, miOpenActivity, miCopy, miSave;
 
         /// <summary>
         /// panel of the controls
@@ -665,6 +864,26 @@ namespace ViziProbe
         /// legend title
         /// </summary>
         public TextBox tbLT;
+
+        /// <summary>
+        /// show brain, probes, contacts, grid, activity, probes faded by depth; equalize colours
+        /// </summary>
+        private CheckBox chbBrain, chbProbes, chbContacts, chbGrid, chbAct, chbAlphaProbes, chbEqualize;
+
+        /// <summary>
+        /// labels of the brain opacity, the legend number format and the colour bounds
+        /// </summary>
+        private Label lblOpacity, lblLNF, lblMin, lblMax;
+
+        /// <summary>
+        /// brain opacity, colour bounds used when colours are not equalized
+        /// </summary>
+        private NumericUpDown nudOpacity, nudMin, nudMax;
+
+        /// <summary>
+        /// legend number format
+        /// </summary>
+        private TextBox tbLNF;
 
         #endregion
     }

@@ -191,6 +191,65 @@ namespace ViziProbe.Tests
         }
     }
 
+    public class OptionsTests
+    {
+        [Fact]
+        public void EachOptionChangesThePicture()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_matrix.txt"));
+                form.lb.SelectedIndex = 0;
+                Bitmap last = GraphTests.picture(form);
+                // showBrain alone draws nothing else over the blank placeholder brain images.
+                ((CheckBox)form.Controls.Find("chbBrain", true)[0]).Checked = false;
+                Assert.False(form.graph.showBrain);
+                foreach (string name in new[] { "chbAlphaProbes", "chbProbes", "chbContacts", "chbGrid", "nudOpacity", "tbLNF", "chbAct" })
+                {
+                    Control c = form.Controls.Find(name, true)[0];
+                    if (c is CheckBox) ((CheckBox)c).Checked = !((CheckBox)c).Checked;
+                    if (c is NumericUpDown) ((NumericUpDown)c).Value = 1;
+                    if (c is TextBox) c.Text = "0.000";
+                    Bitmap now = GraphTests.picture(form);
+                    Assert.True(GraphTests.changed(last, now) > 10, name);
+                    last = now;
+                }
+            }
+        }
+
+        [Fact]
+        public void UnequalizedColoursTakeTheTypedBounds()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_matrix.txt"));
+                Bitmap equalized = GraphTests.picture(form);
+                ((NumericUpDown)form.Controls.Find("nudMin", true)[0]).Value = -5;
+                ((NumericUpDown)form.Controls.Find("nudMax", true)[0]).Value = 15;
+                Assert.True(GraphTests.changed(equalized, GraphTests.picture(form)) == 0);
+                ((CheckBox)form.Controls.Find("chbEqualize", true)[0]).Checked = false;
+                Assert.Equal(-5, form.minColorVal);
+                Assert.Equal(15, form.maxColorVal);
+                Assert.True(GraphTests.changed(equalized, GraphTests.picture(form)) > 50);
+            }
+        }
+
+        [Fact]
+        public void SavedPictureShowsTheGraph()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_matrix.txt"));
+                Bitmap shown = GraphTests.picture(form);
+                string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+                form.graph.saveContentToPNG(file);
+                using (Bitmap saved = new Bitmap(file))
+                    Assert.Equal(0, GraphTests.changed(shown, saved));
+                File.Delete(file);
+            }
+        }
+    }
+
     public class FormRulesTests
     {
         [Fact]
