@@ -122,7 +122,7 @@ namespace ViziProbe
         private ToolTip toolTipObject;
 
         /// <summary>
-        /// last text shown in the tooltip
+        /// text the tooltip shows, empty while it is hidden
         /// </summary>
         private string lastToolTipText = "";
 
@@ -1009,7 +1009,7 @@ namespace ViziProbe
                 {
                     string s = progForm.apac.elektrody[minind].contact;
 
-                    // Showing the same contact again is skipped.
+                    // Showing the contact that is already shown is skipped.
                     if (s.Equals(lastToolTipText))
                         return;
 
@@ -1020,8 +1020,11 @@ namespace ViziProbe
                     lastToolTipText = s;
                 }
                 else
+                {
+                    lastToolTipText = "";
                     if (toolTipObject.Active)
                         toolTipObject.Hide(this);
+                }
             }
             // Right drag moves the origin of the view under the cursor onto the cursor; since pans
             // are shared, the other view with that axis shifts too. In xzRect with Left 10, a

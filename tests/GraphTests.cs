@@ -68,6 +68,47 @@ namespace ViziProbe.Tests
             return form;
         }
 
+        /// <summary>
+        /// where a contact stands in view A: the centre of its highlight, selected from the list
+        /// </summary>
+        internal static Point contactAt(GUI_form form, int ind)
+        {
+            form.lb.SelectedIndex = ind;
+            Bitmap bmp = picture(form);
+            int sx = 0, sy = 0, n = 0;
+            for (int x = 0; x < bmp.Width / 2; x++)
+                for (int y = 0; y < bmp.Height / 2; y++)
+                    if (bmp.GetPixel(x, y).ToArgb() == Color.YellowGreen.ToArgb()) { sx += x; sy += y; n++; }
+            Assert.True(n > 0);
+            return new Point(sx / n, sy / n);
+        }
+
+        /// <summary>
+        /// a mouse event on the graph, as Windows Forms raises it
+        /// </summary>
+        internal static void mouse(GUI_form form, string handler, MouseButtons button, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form.graph, new object[] { new MouseEventArgs(button, button == MouseButtons.None ? 0 : 1, x, y, 0) });
+        }
+
+        [Fact]
+        public void HoveringAContactAgainShowsItsNameAgain()
+        {
+            using (GUI_form form = openForm())
+            {
+                Point at = contactAt(form, 2);
+                ToolTip tip = (ToolTip)typeof(brainGraph).GetField("toolTipObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form.graph);
+                int shown = 0;
+                tip.Popup += (s, e) => shown++;
+                mouse(form, "OnMouseMove", MouseButtons.None, at.X, at.Y);
+                Assert.Equal(1, shown);
+                mouse(form, "OnMouseMove", MouseButtons.None, at.X, at.Y + 100);
+                mouse(form, "OnMouseMove", MouseButtons.None, at.X, at.Y);
+                Assert.Equal(2, shown);
+            }
+        }
+
         [Fact]
         public void StartShowsFourEmptyPanels()
         {
@@ -151,18 +192,9 @@ namespace ViziProbe.Tests
         {
             using (GUI_form form = GraphTests.openForm())
             {
-                form.lb.SelectedIndex = 5;
-                // The highlighted contact's marker, found in the picture, is where a click selects
-                // it back.
-                Bitmap bmp = GraphTests.picture(form);
-                int sx = 0, sy = 0, n = 0;
-                for (int x = 0; x < bmp.Width / 2; x++)
-                    for (int y = 0; y < bmp.Height / 2; y++)
-                        if (bmp.GetPixel(x, y).ToArgb() == Color.YellowGreen.ToArgb()) { sx += x; sy += y; n++; }
-                Assert.True(n > 0);
+                Point at = GraphTests.contactAt(form, 5);
                 form.lb.SelectedIndex = 0;
-                typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(form.graph, new object[] { new MouseEventArgs(MouseButtons.Left, 1, sx / n, sy / n, 0) });
+                GraphTests.mouse(form, "OnMouseDown", MouseButtons.Left, at.X, at.Y);
                 Assert.Equal(5, form.lb.SelectedIndex);
             }
         }
