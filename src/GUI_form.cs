@@ -389,7 +389,8 @@ namespace ViziProbe
             minColorVal = (float)nudMin.Value;
             maxColorVal = (float)nudMax.Value;
             // The brain and its opacity are drawn into the background.
-            graph.generateBackground();
+            if (sender == chbBrain || sender == nudOpacity)
+                graph.generateBackground();
             graph.Refresh();
         }
 
