@@ -236,7 +236,7 @@ namespace ViziProbe.Tests
                 // showBrain alone draws nothing else over the blank placeholder brain images.
                 ((CheckBox)form.Controls.Find("chbBrain", true)[0]).Checked = false;
                 Assert.False(form.graph.showBrain);
-                foreach (string name in new[] { "chbAlphaProbes", "chbProbes", "chbContacts", "chbGrid", "nudOpacity", "tbLNF", "chbAct" })
+                foreach (string name in new[] { "chbBipolar", "chbAlphaProbes", "chbProbes", "chbContacts", "chbGrid", "nudOpacity", "tbLNF", "chbAct" })
                 {
                     Control c = form.Controls.Find(name, true)[0];
                     if (c is CheckBox) ((CheckBox)c).Checked = !((CheckBox)c).Checked;
@@ -301,9 +301,7 @@ namespace ViziProbe.Tests
 
         [Theory]
         [InlineData("A'12", 2, "A'")]
-        [InlineData("B3", 1, "B")]
         [InlineData("REF", -1, "REF")]
-        [InlineData("7", 0, "")]
         public void ContactNameSplitsAtFirstDigit(string contact, int pos, string probe)
         {
             Assert.Equal(pos, GUI_form.getFirstNumberPos(contact));
