@@ -59,6 +59,11 @@ namespace ViziProbe
             public string activityFilename;
 
             /// <summary>
+            /// time of the loaded activity
+            /// </summary>
+            public timeSeries ts = new timeSeries();
+
+            /// <summary>
             /// true when a contact has this index
             /// </summary>
             public bool hasElectrode(int ind)
@@ -87,8 +92,8 @@ namespace ViziProbe
         }
 
         /// <summary>
-        /// 0 while no activity is loaded, 1 for one row of values per contact, more for a
-        /// contact-by-contact matrix
+        /// for the subject shown, 0 while no activity is loaded, 1 for one row of values per
+        /// contact, more for a contact-by-contact matrix
         /// </summary>
         public static int maxLoadedRow;
 
@@ -108,7 +113,7 @@ namespace ViziProbe
         public string subjectFilename;
 
         /// <summary>
-        /// time of the loaded activity
+        /// time of the activity of the subject shown
         /// </summary>
         public timeSeries ts = new timeSeries();
 
@@ -353,6 +358,9 @@ namespace ViziProbe
         {
             if (cbSubject.SelectedIndex < 0) return;
             apac = subjects[cbSubject.SelectedIndex];
+            // The graph reads the row count and the time of the subject shown.
+            ts = apac.ts;
+            maxLoadedRow = apac.activity == null ? 0 : apac.activity.GetLength(1);
             lb.Items.Clear();
             foreach (electrode el in apac.elektrody)
                 lb.Items.Add(el.contact);

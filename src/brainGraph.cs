@@ -209,7 +209,12 @@ namespace ViziProbe
         /// </summary>
         public void generateBackground()
         {
+            // A control too small for the panels, e.g. in a minimized window, keeps its last
+            // layout and background: the pans cannot be rescaled to a panel of no size, and a
+            // bitmap needs a width and height of at least 1.
+            if (Width < 1 || (Height / 2) - (2 * topR) < 1) return;
             genVars();
+            if (background != null) background.Dispose();
             background = new Bitmap(Width, Height);
             Graphics gb = Graphics.FromImage(background);
 
@@ -236,6 +241,7 @@ namespace ViziProbe
                 Color opCol = Color.FromArgb(255 - (int)(brainOpacity * 255), 255, 255, 255);
                 SolidBrush opBr = new SolidBrush(opCol);
                 gb.FillRectangle(opBr, 0, 0, background.Width, background.Height);
+                opBr.Dispose();
             }
 
             // Filled after the veil so the matrix panel stays plain white; frames and letters come
@@ -252,6 +258,7 @@ namespace ViziProbe
             gb.DrawRectangle(Pens.Black, actRect);
             gb.DrawString("D", labelFont, Brushes.Black, actRect.Location.X + 8, actRect.Bottom - 40);
 
+            labelFont.Dispose();
             gb.Dispose();
         }
 
@@ -345,6 +352,7 @@ namespace ViziProbe
             // A bitmap made in memory has no source format, so Save with a file name writes PNG
             // whatever the extension.
             image.Save(fname);
+            image.Dispose();
         }
 
         /// <summary>
@@ -438,9 +446,9 @@ namespace ViziProbe
             // Without a parent GUI_form, or with chbTA unchecked, values pass through unchanged.
             if (progForm == null)
                 return sumPrecomp;
-            // The divisor is the index span aktRight - aktLeft, floored at 1 so a one-sample
-            // segment does not divide by zero; segment 10..19 gives 9.
-            float den = (aktRight - aktLeft);
+            // The divisor is the sample count aktRight - aktLeft + 1 of the segment, floored at
+            // 1 for a segment whose first sample is after its last; segment 10..19 gives 10.
+            float den = (aktRight - aktLeft + 1);
             if (den < 1) den = 1;
             if (progForm.chbTA.Checked == true)
                 return sumPrecomp / den;
@@ -463,6 +471,10 @@ namespace ViziProbe
                 prepareMaxMinAct();
 
                 float tmpMinAct = minAct, tmpMaxAct = maxAct;
+                // Modes 1 and 2 colour cells by the negative or the positive part, so the colour
+                // range is that part's, from its extreme to zero.
+                if (mode == 1) { tmpMinAct = minDownAct; tmpMaxAct = 0; }
+                if (mode == 2) { tmpMinAct = 0; tmpMaxAct = maxUpAct; }
 
 
                 // Bounds go through the same averaging as each cell sum, so cells and legend share
@@ -637,6 +649,7 @@ namespace ViziProbe
                                                 // other modes keep alpha 25.
                                                 if (mode == 0 || mode == 1 || mode == 2)
                                                 {
+                                                    brus.Dispose();
                                                     brus = new SolidBrush(myCol);
                                                 }
                                                 if (numActivation > 0)
@@ -652,6 +665,9 @@ namespace ViziProbe
                                                 if (mode == 0 || mode > 0 && sum != 0 || mode == 3)
                                                     for (int i = 0; i < 3; i++)
                                                         g.DrawLine(pero, rozX[i], rozY[i]);
+                                                pero.Dispose();
+                                                brus.Dispose();
+                                                brus2.Dispose();
                                             }
                                             else
                                              if (showGrid)
@@ -735,6 +751,7 @@ namespace ViziProbe
                                             SolidBrush brus2 = new SolidBrush(Color.FromArgb(255, myCol));
                                             if (mode == 0 || mode == 1 || mode == 2)
                                             {
+                                                brus.Dispose();
                                                 brus = new SolidBrush(myCol);
                                             }
                                             if (numActivation > 0)
@@ -748,6 +765,9 @@ namespace ViziProbe
                                             if (mode == 0 || mode > 0 && sum != 0 || mode == 3)
                                                 for (int i = 0; i < 3; i++)
                                                     g.FillEllipse(brus, (float)(rozX[i].X - razradius), (float)(rozX[i].Y - razradius), (float)(2 * razradius), (float)(2 * razradius));
+                                            pero.Dispose();
+                                            brus.Dispose();
+                                            brus2.Dispose();
                                         }
                                         else
                                              if (showGrid)
@@ -808,10 +828,12 @@ namespace ViziProbe
                                     System.Drawing.Color clr = Color.Black;
                                     clr = System.Drawing.Color.FromArgb((int)alpha, 0, 0, 0);
                                     if (!showAlphaProbes) clr = Color.Black;
-                                    if (!Single.IsNaN(f.X) && !Single.IsNaN(f.X) && showContacts)
-                                        g.DrawRectangle(new Pen(clr, 1), ror);
+                                    Pen probePen = new Pen(clr, 1);
+                                    if (!Single.IsNaN(f.X) && !Single.IsNaN(f.Y) && showContacts)
+                                        g.DrawRectangle(probePen, ror);
                                     if (curName.Equals(prevName) && !first && showProbes)
-                                        g.DrawLine(new Pen(clr, 1), f.X, f.Y, tmp[i].X, tmp[i].Y);
+                                        g.DrawLine(probePen, f.X, f.Y, tmp[i].X, tmp[i].Y);
+                                    probePen.Dispose();
                                     if (ael == el)
                                     {
                                         g.FillRectangle(Brushes.Black, ror);
@@ -859,6 +881,7 @@ namespace ViziProbe
                                 cl = Color.FromArgb(200, cl);
                             SolidBrush brus = new SolidBrush(cl);
                             g.FillRectangle(brus, _x, ymin, _w, ila);
+                            brus.Dispose();
                             if (progForm.chbDN.Checked)
                             {
                                 // Each swatch is labelled with its upper bound and one tenth of
@@ -902,7 +925,7 @@ namespace ViziProbe
             {
                 // Any exception while painting is caught and its message drawn, so it does not
                 // escape the paint handler.
-                e.Graphics.DrawString("An error occured during rendering:\r\n " + ex.Message, SystemFonts.DefaultFont, Brushes.Black, Width / 2, Height);
+                e.Graphics.DrawString("An error occured during rendering:\r\n " + ex.Message, SystemFonts.DefaultFont, Brushes.Black, Width / 2, Height / 2);
             }
         }
 
@@ -1015,6 +1038,7 @@ namespace ViziProbe
 
                     Graphics g = CreateGraphics();
                     SizeF v = g.MeasureString(s, SystemFonts.DefaultFont);
+                    g.Dispose();
                     // Centred on the contact using the measured text width, 30 px above it.
                     toolTipObject.Show(s, this, (int)(X - v.Width / 2), (int)Y - 30);
                     lastToolTipText = s;

@@ -124,6 +124,20 @@ namespace ViziProbe.Tests
                 Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(10 + rectW + 5, 20).ToArgb());
             }
         }
+
+        [Fact]
+        public void ShrinkingTheWindowToNothingAndBackKeepsThePicture()
+        {
+            using (GUI_form form = openForm())
+            {
+                Bitmap before = picture(form);
+                Size size = form.ClientSize;
+                form.ClientSize = new Size(0, 0);
+                Assert.Equal(0, form.graph.Width * form.graph.Height);
+                form.ClientSize = size;
+                Assert.Equal(0, changed(before, picture(form)));
+            }
+        }
     }
 
     public class LoadingTests
@@ -171,6 +185,45 @@ namespace ViziProbe.Tests
                 Bitmap negative = GraphTests.picture(form);
                 Assert.True(GraphTests.changed(whole, segment) > 50);
                 Assert.True(GraphTests.changed(segment, negative) > 50);
+            }
+        }
+
+        [Fact]
+        public void PartModesColourByTheRangeOfThatPart()
+        {
+            // Pair 1-0 sums to 0 from +4 and -4, pair 2-1 to 2 from +1 and +1.
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "6\n1 0 4 -4\n2 1 1 1\n");
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(file);
+                File.Delete(file);
+                ComboBox cbMode = (ComboBox)form.Controls.Find("cbMode", true)[0];
+                int rectW = form.graph.Height / 2 - 20;
+                float cella = (rectW - 40) / 10f;
+                Func<int, int, int> cell = (x, y) => GraphTests.picture(form).GetPixel(
+                    (int)(rectW + 40 + (x + 0.5f) * cella), (int)(rectW + 40 + (y + 0.5f) * cella)).ToArgb();
+                cbMode.SelectedIndex = 1;
+                Assert.Equal(form.graph.jt.getColor(0).ToArgb(), cell(1, 0));
+                Assert.Equal(form.graph.jt.getColor(1).ToArgb(), cell(2, 1));
+                cbMode.SelectedIndex = 2;
+                Assert.Equal(form.graph.jt.getColor(1).ToArgb(), cell(1, 0));
+                Assert.Equal(form.graph.jt.getColor(0.5f).ToArgb(), cell(2, 1));
+            }
+        }
+
+        [Fact]
+        public void EachSubjectIsDrawnWithItsOwnActivity()
+        {
+            using (GUI_form form = GraphTests.openForm())
+            {
+                form.openActivity(GraphTests.data("activity_row.txt"));
+                Bitmap first = GraphTests.picture(form);
+                ComboBox cbSubject = (ComboBox)form.Controls.Find("cbSubject", true)[0];
+                cbSubject.SelectedIndex = 1;
+                form.openActivity(GraphTests.data("activity_matrix.txt"));
+                cbSubject.SelectedIndex = 0;
+                Assert.Equal(0, GraphTests.changed(first, GraphTests.picture(form)));
             }
         }
 
