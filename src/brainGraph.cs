@@ -190,7 +190,7 @@ namespace ViziProbe
             // so contacts keep their place inside the panels. From rectW 500 at height 626: rectW
             // = 313 - 20 = 293, shift ≈ 1.706, scale 2.2 becomes about 1.29 and xPan 249 about
             // 146. A second call at the same height gives shift 1 and changes nothing.
-            float shift = (float)oldRectW / (float)rectW;
+            float shift = (float)oldRectW / rectW;
             xPan /= shift;
             yPan /= shift;
             zPan /= shift;
@@ -218,7 +218,7 @@ namespace ViziProbe
             background = new Bitmap(Width, Height);
             Graphics gb = Graphics.FromImage(background);
 
-            gb.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+            gb.SmoothingMode = SmoothingMode.AntiAlias;
             gb.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
 
             if (showBrain)
@@ -326,13 +326,10 @@ namespace ViziProbe
         /// </summary>
         public void copyContentToClipBoard()
         {
-            int w = Width;
-            int h = Height;
-
-            Bitmap image = new Bitmap(w, h);
+            Bitmap image = new Bitmap(Width, Height);
 
             // DrawToBitmap renders through the paint handler, so the copy matches the screen.
-            DrawToBitmap(image, new Rectangle(0, 0, w, h));
+            DrawToBitmap(image, new Rectangle(0, 0, Width, Height));
 
             // true keeps the image on the clipboard after the application exits.
             Clipboard.SetDataObject(image, true);
@@ -343,12 +340,9 @@ namespace ViziProbe
         /// </summary>
         public void saveContentToPNG(string fname)
         {
-            int w = Width;
-            int h = Height;
+            Bitmap image = new Bitmap(Width, Height);
 
-            Bitmap image = new Bitmap(w, h);
-
-            DrawToBitmap(image, new Rectangle(0, 0, w, h));
+            DrawToBitmap(image, new Rectangle(0, 0, Width, Height));
             // A bitmap made in memory has no source format, so Save with a file name writes PNG
             // whatever the extension.
             image.Save(fname);
@@ -378,8 +372,6 @@ namespace ViziProbe
                         if (aktRight >= pac.activity.GetLength(2))
                             aktRight = pac.activity.GetLength(2) - 1;
 
-                        int margin = 20;
-                        float cella = actRect.Width / pac.activity.GetLength(0);//probes
                         // With aktLeft negative no segment is chosen and all bounds stay zero.
                         if (aktLeft >= 0)
                             for (float x = 0; x < pac.activity.GetLength(0); x++)
@@ -448,9 +440,9 @@ namespace ViziProbe
                 return sumPrecomp;
             // The divisor is the sample count aktRight - aktLeft + 1 of the segment, floored at
             // 1 for a segment whose first sample is after its last; segment 10..19 gives 10.
-            float den = (aktRight - aktLeft + 1);
+            float den = aktRight - aktLeft + 1;
             if (den < 1) den = 1;
-            if (progForm.chbTA.Checked == true)
+            if (progForm.chbTA.Checked)
                 return sumPrecomp / den;
             return sumPrecomp;
         }
@@ -764,7 +756,7 @@ namespace ViziProbe
                                             if (razradius < 2) razradius = 2;
                                             if (mode == 0 || mode > 0 && sum != 0 || mode == 3)
                                                 for (int i = 0; i < 3; i++)
-                                                    g.FillEllipse(brus, (float)(rozX[i].X - razradius), (float)(rozX[i].Y - razradius), (float)(2 * razradius), (float)(2 * razradius));
+                                                    g.FillEllipse(brus, rozX[i].X - razradius, rozX[i].Y - razradius, 2 * razradius, 2 * razradius);
                                             pero.Dispose();
                                             brus.Dispose();
                                             brus2.Dispose();
@@ -825,8 +817,7 @@ namespace ViziProbe
                                     if (alpha < 50) alpha = 50;
                                     if (alpha > 255) alpha = 255;
                                     if (Single.IsNaN(alpha)) alpha = 255;
-                                    System.Drawing.Color clr = Color.Black;
-                                    clr = System.Drawing.Color.FromArgb((int)alpha, 0, 0, 0);
+                                    Color clr = Color.FromArgb((int)alpha, 0, 0, 0);
                                     if (!showAlphaProbes) clr = Color.Black;
                                     Pen probePen = new Pen(clr, 1);
                                     if (!Single.IsNaN(f.X) && !Single.IsNaN(f.Y) && showContacts)
@@ -963,10 +954,7 @@ namespace ViziProbe
                 {
                     GUI_form.electrode el = progForm.apac.elektrody[ind];
                     if (showAsBipolar && el.isLastInRow) { continue; }
-                    int numAt = GUI_form.getFirstNumberPos(el.contact);
-                    PointF[] arr = new PointF[3];
-
-                    arr = getCoords(el.X, el.Y, el.Z);
+                    PointF[] arr = getCoords(el.X, el.Y, el.Z);
                     for (int i = 0; i < 3; i++)
                     {
                         PointF f = arr[i];
@@ -1008,10 +996,7 @@ namespace ViziProbe
                 {
                     GUI_form.electrode el = progForm.apac.elektrody[ind];
                     if (showAsBipolar && el.isLastInRow) { continue; }
-                    int numAt = GUI_form.getFirstNumberPos(el.contact);
-                    PointF[] arr = new PointF[3];
-
-                    arr = getCoords(el.X, el.Y, el.Z);
+                    PointF[] arr = getCoords(el.X, el.Y, el.Z);
                     for (int i = 0; i < 3; i++)
                     {
                         PointF f = arr[i];
