@@ -487,20 +487,20 @@ namespace ViziProbe
                 if (progForm != null && progForm.apac != null)
                     subjDesc += " | Activity file:" + progForm.apac.activityFilename;
 
-                float data_n = -1, time_s = -1, actdistinctvar = -1;
+                float data_n = -1, time_s = -1, secondsPerSample = -1;
                 if (progForm!=null && progForm.apac!=null && progForm.apac.activity != null)
                 {
                     data_n = progForm.apac.activity.GetLength(2);
                     time_s = (float)progForm.ts.timeLength;
                     // Seconds per sample; the shown bounds are (index + 1) times it. 1000 samples
                     // over 10 s give 0.01 s, so aktLeft 99 and aktRight 199 show <1.0:2.0>.
-                    actdistinctvar =  time_s / data_n;
+                    secondsPerSample = time_s / data_n;
                 }
 
 
 
                 if (showAct && pacienti!=null && pacienti[pacienti.Count - 1].activity != null)
-                    subjDesc += " | Displayed time segment <" + ((aktLeft + 1) * actdistinctvar).ToString("0.0") + ":" + ((aktRight + 1) * actdistinctvar).ToString("0.0") + "> secs";
+                    subjDesc += " | Displayed time segment <" + ((aktLeft + 1) * secondsPerSample).ToString("0.0") + ":" + ((aktRight + 1) * secondsPerSample).ToString("0.0") + "> secs";
                 Graphics g = e.Graphics;
                 g.SmoothingMode = SmoothingMode.AntiAlias;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAliasGridFit;
@@ -508,8 +508,8 @@ namespace ViziProbe
 
                 g.DrawString(subjDesc, SystemFonts.DefaultFont, Brushes.Black, xyRect.Left - 2, xyRect.Bottom + 4);
                 float r = 3;
-                PointF[] tmp = new PointF[3];
-                PointF[] newappr = new PointF[3];
+                PointF[] prevCoords = new PointF[3];
+                PointF[] curCoords = new PointF[3];
 
                 string prevName = "";
                 string curName = "";
@@ -752,11 +752,11 @@ namespace ViziProbe
                                             Pen pero = new Pen(brus, actLineWidth);
                                             // Contacts are marked by dots of radius actLineWidth,
                                             // at least 2, instead of links.
-                                            int razradius = (int)actLineWidth;
-                                            if (razradius < 2) razradius = 2;
+                                            int dotRadius = (int)actLineWidth;
+                                            if (dotRadius < 2) dotRadius = 2;
                                             if (mode == 0 || mode > 0 && sum != 0 || mode == 3)
                                                 for (int i = 0; i < 3; i++)
-                                                    g.FillEllipse(brus, rozX[i].X - razradius, rozX[i].Y - razradius, 2 * razradius, 2 * razradius);
+                                                    g.FillEllipse(brus, rozX[i].X - dotRadius, rozX[i].Y - dotRadius, 2 * dotRadius, 2 * dotRadius);
                                             pero.Dispose();
                                             brus.Dispose();
                                             brus2.Dispose();
@@ -797,18 +797,18 @@ namespace ViziProbe
                                 if (numAt > -1)
                                     curName = el.contact.Substring(0, numAt);
                                 // Keeps the previous contact's points; getCoords returns a new
-                                // array on each call, so tmp is not overwritten.
-                                tmp = newappr;
-                                newappr = getCoords(el.X, el.Y, el.Z);
+                                // array on each call, so prevCoords is not overwritten.
+                                prevCoords = curCoords;
+                                curCoords = getCoords(el.X, el.Y, el.Z);
                                 float[] depths = getDepths(el.X, el.Y, el.Z);
                                 for (int i = 0; i < 3; i++)
                                 {
-                                    PointF f = newappr[i];
+                                    PointF f = curCoords[i];
                                     float depth = depths[i];
                                     float r1 = r + depth * 0.01f;
                                     if (r1 < 1) r1 = 1;
                                     r1 = 1;
-                                    Rectangle ror = new Rectangle((int)(f.X - r1), (int)(f.Y - r1), (int)r1 * 2, (int)r1 * 2);
+                                    Rectangle contactRect = new Rectangle((int)(f.X - r1), (int)(f.Y - r1), (int)r1 * 2, (int)r1 * 2);
                                     // Alpha rises 3 per unit of depth from 128 and is clamped to
                                     // 50..255; depth 20 gives 188, depth -30 gives 38 and is
                                     // raised to 50. A NaN coordinate gives NaN alpha, which is
@@ -821,16 +821,16 @@ namespace ViziProbe
                                     if (!showAlphaProbes) clr = Color.Black;
                                     Pen probePen = new Pen(clr, 1);
                                     if (!Single.IsNaN(f.X) && !Single.IsNaN(f.Y) && showContacts)
-                                        g.DrawRectangle(probePen, ror);
+                                        g.DrawRectangle(probePen, contactRect);
                                     if (curName.Equals(prevName) && !first && showProbes)
-                                        g.DrawLine(probePen, f.X, f.Y, tmp[i].X, tmp[i].Y);
+                                        g.DrawLine(probePen, f.X, f.Y, prevCoords[i].X, prevCoords[i].Y);
                                     probePen.Dispose();
                                     if (ael == el)
                                     {
-                                        g.FillRectangle(Brushes.Black, ror);
-                                        int tmr = 4;
-                                        g.FillEllipse(Brushes.YellowGreen, f.X - tmr, f.Y - tmr, 2 * tmr, 2 * tmr);
-                                        g.DrawEllipse(Pens.Black, f.X - tmr, f.Y - tmr, 2 * tmr, 2 * tmr);
+                                        g.FillRectangle(Brushes.Black, contactRect);
+                                        int highlightR = 4;
+                                        g.FillEllipse(Brushes.YellowGreen, f.X - highlightR, f.Y - highlightR, 2 * highlightR, 2 * highlightR);
+                                        g.DrawEllipse(Pens.Black, f.X - highlightR, f.Y - highlightR, 2 * highlightR, 2 * highlightR);
                                     }
                                 }
                                 first = false;
@@ -845,7 +845,7 @@ namespace ViziProbe
                     // i/10, so the top swatch is the maximum colour.
                     float _w = 20, _h = 120, numCol = 10;
                     
-                    float ila = _h / numCol, vzdial=2;
+                    float swatchHeight = _h / numCol, vzdial=2;
                     float margin = 5;
                     for (int windows = 3; windows < 4; windows++)
                     {
@@ -864,14 +864,14 @@ namespace ViziProbe
                         float distSum = tmpMaxAct - tmpMinAct;
                         for (float i = 0; i < numCol; i++)
                         {
-                            float ymin = _y + i * (ila + vzdial);
+                            float ymin = _y + i * (swatchHeight + vzdial);
                             float place = 1 - i / numCol;
                             Color cl = jt.getColor(place);
                             // With chbLALF unchecked, swatches are drawn at alpha 200.
                             if (!progForm.chbLALF.Checked)
                                 cl = Color.FromArgb(200, cl);
                             SolidBrush brus = new SolidBrush(cl);
-                            g.FillRectangle(brus, _x, ymin, _w, ila);
+                            g.FillRectangle(brus, _x, ymin, _w, swatchHeight);
                             brus.Dispose();
                             if (progForm.chbDN.Checked)
                             {
