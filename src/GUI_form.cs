@@ -310,7 +310,7 @@ namespace ViziProbe
             }
             apac.activity = act;
             apac.activityFilename = Path.GetFileName(fileName);
-            ts.timeLength = seconds;
+            apac.ts.timeLength = seconds;
             maxLoadedRow = maxRow;
             nudLeft.Maximum = nudRight.Maximum = act.GetLength(2) - 1;
             nudLeft.Value = 0;
